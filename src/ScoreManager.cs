@@ -65,7 +65,7 @@ public class ScoreManager : SingletonMonoBehaviour<ScoreManager>
         }
 
         if (!_scores.ContainsKey(obj) || 
-             (_scores[obj].NormalScore != containerScore.NormalScore && _scores[obj].BonusScore != containerScore.BonusScore))
+             (_scores[obj].NormalScore != containerScore.NormalScore || _scores[obj].BonusScore != containerScore.BonusScore))
         {
             var delta = _scores.ContainsKey(obj) ? _scores[obj] : new ScoreContainer();
 

@@ -1,0 +1,6 @@
+public enum ObjectType
+{
+    Chair,
+    Table,
+    Lamp
+}
