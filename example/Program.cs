@@ -15,7 +15,7 @@ while (!line.IsCompleted || line.Result != "quit")
     {
         if (line.Result == "save")
         {
-            Object.FindObjectsOfType<LargePicture>().Last().OnSaveClicked();
+            Object.FindObjectsOfType<LargePicture>().LastOrDefault()?.OnSaveClicked();
         }
         else if (line.Result.StartsWith("name "))
         {

@@ -35,6 +35,7 @@ public class LargePicture : MonoBehaviour
         renderResult.ReadPixels(new Rect(0, 0, _texture.width, _texture.height), 0, 0);
         RenderTexture.active = null;
         byte[] bytes = ImageConversion.EncodeToPNG(renderResult);
+        Destroy(renderResult);
 
         System.IO.File.WriteAllBytes(path, bytes);
     }

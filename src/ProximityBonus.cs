@@ -63,10 +63,11 @@ public class ProximityBonus : MonoBehaviour
                 // added score for that object by some other effect
                 if (scoreReceivers.ContainsKey(shootableObject))
                 {
-                    scoreReceivers[shootableObject] = Mathf.Max(calculatedScore, scoreReceivers[shootableObject]);
+                    var previousScore = scoreReceivers[shootableObject];
+                    scoreReceivers[shootableObject] = Mathf.Max(calculatedScore, previousScore);
 
                     // Remove the score of the other effect
-                    calculatedScore -= scoreReceivers[shootableObject];
+                    calculatedScore -= previousScore;
                 }
                 else
                 {

@@ -23,7 +23,7 @@ public class ScorePling : MonoBehaviour
         _normalScore = normalScore;
         _bonusScore = bonusScore;
 
-        if (normalScore > 0)
+        if (normalScore >= 0)
         {
             _plusText.text = "+" + normalScore;
             _minusText.gameObject.SetActive(false);

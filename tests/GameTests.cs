@@ -96,7 +96,9 @@ public class GameTests
         Run(2);
         var bonus = Mathf.RoundToInt(Bonus(1) * 10);
         Assert.Equal(4 * alone + 2 * bonus, Total());
-        Assert.Equal(new[] { "-0", "+" + bonus }, Shown(3));
+        Assert.Equal(new[] { "+0", "+" + bonus }, Shown(3));
+        All<ShootableObject>()[3].gameObject.AddComponent<SphereCollider>().radius = 1;
+        Assert.Equal(10, Bonus(1), 0.1);
     }
 
     [Fact]
@@ -114,12 +116,9 @@ public class GameTests
     public void APictureIsSavedAsAPngOfTheRenderUnlessCancelled()
     {
         var path = Directory.CreateTempSubdirectory().FullName + "/room.png";
-        Press(KeyCode.P, 0.1f);
+        Console.SetIn(new StringReader("save\nP\nsave\n\nsave\n" + path + "\nquit"));
+        typeof(Scene).Assembly.EntryPoint.Invoke(null, new object[] { null });
         Assert.Equal("[sound] CameraShutter", Sounds().Last());
-        Console.SetIn(new StringReader("\n" + path));
-        All<LargePicture>()[0].OnSaveClicked();
-        Assert.False(File.Exists(path));
-        All<LargePicture>()[0].OnSaveClicked();
         var png = File.ReadAllBytes(path);
         Assert.Equal(new byte[] { 0, 0, 2, 128, 0, 0, 1, 104 }, png[16..24]);
         var data = png.AsSpan().IndexOf("IDAT"u8) + 4;
@@ -179,7 +178,7 @@ public class GameTests
 
     private static int Total()
     {
-        return SingletonMonoBehaviour<ScoreManager>.Instance.GetTotalScore();
+        return All<ScoreManager>()[0].GetTotalScore();
     }
 
     private string[] Sounds()
@@ -199,6 +198,6 @@ public class GameTests
 
     private static float Bonus(int shot)
     {
-        return SingletonMonoBehaviour<Shooter>.Instance.ShotObjects[shot].GetComponentsInChildren<ProximityBonus>()[0].CalculateScore();
+        return All<ShootableObject>()[shot].GetComponentsInChildren<ProximityBonus>()[0].CalculateScore();
     }
 }

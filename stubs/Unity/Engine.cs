@@ -19,6 +19,8 @@ public class Object
 {
     internal const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+    internal float DestroyTime = float.MaxValue;
+
     public string name;
 
     public static T Instantiate<T>(T original, Transform parent = null) where T : Component
@@ -56,7 +58,7 @@ public class Object
         return clone;
     }
 
-    public static void Destroy(GameObject obj, float t = 0)
+    public static void Destroy(Object obj, float t = 0)
     {
         obj.DestroyTime = Time.time + t;
     }
@@ -96,7 +98,6 @@ public class Object
 public class GameObject : Object
 {
     internal List<Component> Components = new List<Component>();
-    internal float DestroyTime = float.MaxValue;
 
     public bool activeSelf { get; internal set; } = true;
     public Transform transform { get; internal set; }
